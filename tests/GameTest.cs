@@ -1,0 +1,65 @@
+// The host's part for the tests: a fresh engine, fresh script statics and a fresh server stand-in for
+// each test; scenes are laid out, as far as their scripts look objects up, when a script loads them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly GameServer Server = new GameServer().Start();
+	protected readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+
+	// The scripts' static fields as the program starts, put back before each test.
+	static readonly Dictionary<FieldInfo, object> Statics = typeof(Main).Assembly.GetTypes()
+		.Where(t => !t.IsGenericTypeDefinition)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.ToDictionary(f => f, f => f.GetValue(null));
+
+	protected GameTest()
+	{
+		Host.PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-prefs.json");
+		Host.Reset();
+		foreach (KeyValuePair<FieldInfo, object> field in Statics) field.Key.SetValue(null, field.Value);
+		Main.URL = Server.Url;
+		SceneManager.sceneLoaded += (scene, mode) => { if (Scenes.TryGetValue(scene.name, out Action layout)) layout(); };
+	}
+
+	public void Dispose() { Server.Stop(); }
+
+	protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+	protected void Load(string scene)
+	{
+		SceneManager.LoadScene("Scenes/" + scene);
+		Host.Frame();
+	}
+
+	protected static int Count(string line) { return Host.Output.Count(l => l == line); }
+
+	protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+
+	/// <summary>The Initialize scene, as the example lays it out.</summary>
+	protected static Main LayoutInitialize()
+	{
+		Host.Add<Camera>("Main Camera").tag = "MainCamera";
+		Host.Obj("Canvas");
+		Host.Obj("WaitBar");
+		Host.Add<Text>("TextInitialize");
+		Main main = Host.Add<Main>("Main Script");
+		for (int i = 0; i < 14; i++) main.audioClip.Add(new AudioClip { name = "sound" + i });
+		main.gameObject.AddComponent<ShareController>();
+		Host.Add<CameraControl>("Main Camera");
+		Host.Add<Initialize>("Initialize");
+		return main;
+	}
+}
