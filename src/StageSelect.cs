@@ -44,7 +44,6 @@ public class StageSelect : MonoBehaviour {
         }
 
         //取得スター数カウント 
-        GameObject.Find("TextGroup").GetComponent<Text>().text = PlayerPrefs.GetInt(Main.GroupStr + "/CLEAR") + "/40";
         stage_clear = 0;        // クリアした数
         int nloop = Main.StageAll;
         int nloop2 = Main.StageAll;
@@ -61,9 +60,8 @@ public class StageSelect : MonoBehaviour {
                 stage_clear++;
             }
         }
-        // The count is written back every time the menu opens, so the CLEAR value shown a few
-        // lines above is the one from the previous visit.
         PlayerPrefs.SetInt(Main.GroupStr + "/CLEAR", stage_clear);
+        GameObject.Find("TextGroup").GetComponent<Text>().text = PlayerPrefs.GetInt(Main.GroupStr + "/CLEAR") + "/40";
         //取得スター数ここまで 
 
         GameObject StageSelect = (GameObject)Resources.Load("Prefabs/StageSelect");

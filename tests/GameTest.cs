@@ -42,11 +42,38 @@ public abstract class GameTest : IDisposable
 	{
 		SceneManager.LoadScene("Scenes/" + scene);
 		Host.Frame();
+		Host.Frame();
 	}
 
 	protected static int Count(string line) { return Host.Output.Count(l => l == line); }
 
 	protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+
+	/// <summary>Posts a form to the server stand-in, as a script would.</summary>
+	protected string Post(params string[] fields)
+	{
+		Dictionary<string, string> form = new Dictionary<string, string>();
+		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+			return client.PostAsync(Server.Url, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	/// <summary>Publishes a stage of a block and two balls, as the editor would.</summary>
+	protected void Publish(string user, string version = "1.0", string name = "")
+	{
+		Post("PRG", "SaveStage", "DATA", user + "," + version + "," + name + ",\nBallA,-10,10,10,0,0,\nBallB,10,10,10,0,0,\nBlock,0,0,10,0,0,\n");
+	}
+
+	protected static GameObject Obj(string path, GameObject parent = null) { return Host.Obj(path, parent); }
+	protected static T Add<T>(string path, GameObject parent = null, Action<T> set = null) where T : Component, new() { return Host.Add(path, parent, set); }
+
+	/// <summary>A prefab of one sprite with the given script, such as the fades.</summary>
+	protected static T SpritePrefab<T>(string path) where T : Component, new()
+	{
+		GameObject g = Host.Prefab(path);
+		g.AddComponent<SpriteRenderer>();
+		return g.AddComponent<T>();
+	}
 
 	/// <summary>The Initialize scene, as the example lays it out.</summary>
 	protected static Main LayoutInitialize()

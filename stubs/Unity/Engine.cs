@@ -270,10 +270,17 @@ namespace UnityEngine
 			return t.gameObject;
 		}
 
-		/// <summary>Makes the object at path (see Obj) and adds a script or component to it.</summary>
-		public static T Add<T>(string path, GameObject parent = null) where T : Component, new()
+		/// <summary>Makes the object at path (see Obj) and adds a script or component to it; set, where given,
+		/// fills its fields before Awake, as a scene's saved values are.</summary>
+		public static T Add<T>(string path, GameObject parent = null, Action<T> set = null) where T : Component, new()
 		{
-			return Obj(path, parent).AddComponent<T>();
+			GameObject g = Obj(path, parent);
+			bool active = g.active;
+			g.active = false;
+			T c = g.AddComponent<T>();
+			set?.Invoke(c);
+			g.SetActive(active);
+			return c;
 		}
 
 		/// <summary>Makes a prefab registered under a Resources path: it is in no scene, so nothing wakes or finds it.</summary>
