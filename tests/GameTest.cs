@@ -13,7 +13,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class GameTest : IDisposable
+public abstract partial class GameTest : IDisposable
 {
 	protected readonly GameServer Server = new GameServer().Start();
 	protected readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
