@@ -313,13 +313,13 @@ namespace UnityEngine
 		volatile bool done;
 		string failure, body = string.Empty;
 
-		public WWW(string url, WWWForm form) { Send(url, form); }
+		public WWW(string url, WWWForm form) { System.Threading.Tasks.Task.Run(() => Send(url, form)); }
 
 		public bool isDone { get { return done; } }
 		public string error { get { return done ? failure : null; } }
 		public string text { get { return done ? body : string.Empty; } }
 
-		async void Send(string url, WWWForm form)
+		async System.Threading.Tasks.Task Send(string url, WWWForm form)
 		{
 			try
 			{
