@@ -206,6 +206,21 @@ public class CommunityTests : GameTest
 	}
 
 	[Fact]
+	public void FailedPublishReturnsToTheEditor()
+	{
+		Obj("PulishingInfo");
+		ButtonPublish publish = Add<ButtonPublish>("ButtonPublish");
+		Host.Frame();
+		Server.Stop();
+		Main.TIMEOUTSEC = 1f;
+		publish.OnClick_PUBLISH();
+		Host.Run(0.5f);
+		Assert.Equal(string.Empty, Scene);
+		Assert.True(Host.RunUntil(() => Scene == "Editor", 2f));
+		Assert.Equal(0, PlayerPrefs.GetInt("PUBLISH_COUNT"));
+	}
+
+	[Fact]
 	public void FailedTestPlayReturnsToTheEditor()
 	{
 		SavedStage();

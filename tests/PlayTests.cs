@@ -220,6 +220,7 @@ public class PlayTests : GameTest
 		Add<ButtonShare>("ButtonShare");
 		Add<ReviewManager>("ReviewManager");
 		Add<ButtonBack>("ButtonBack");
+		Add<ButtonReview>("ButtonReview");
 		GameObject window = Host.Prefab("Prefabs/ReviewWindow");
 		Add<Text>("TextQuestion", window);
 		Add<Text>("TextNotYet", window);
@@ -241,6 +242,8 @@ public class PlayTests : GameTest
 		Host.Frame();
 		Assert.Contains("[OpenURL] market://details?id=com.puzzlemaker.kissme", Host.Output);
 		Assert.Null(GameObject.Find("ReviewWindow(Clone)"));
+		Find<ButtonReview>("ButtonReview").OnClick();
+		Assert.NotNull(GameObject.Find("Canvas/ReviewWindow(Clone)"));
 		Find<ButtonBack>("ButtonBack").OnClick();
 		Host.Frame();
 		Assert.Equal("Group", Scene);
