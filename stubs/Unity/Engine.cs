@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		static bool IsNull(Object o) { return o is null || o.destroyed; }
-		public override bool Equals(object o) { return o is Object u ? this == u : false; }
+		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		public static void Destroy(Object o) { if (o) Host.destroyQueue.Add(o); }
