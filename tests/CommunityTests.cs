@@ -115,7 +115,7 @@ public class CommunityTests : GameTest
 		Assert.Equal("Me's Episode 1", Find<Text>("TextStage3").text);
 		Assert.Equal(-10f, BallA.transform.position.x);
 		Assert.Equal(10f, BallA.transform.position.y, 1);
-		Assert.True(Host.RunUntil(() => BallA.GetComponent<Rigidbody2D>().gravityScale == 14f, 2f));
+		WaitForTheThrow();
 		Kiss();
 		Assert.True(Host.RunUntil(() => GameObject.Find("VoteWindow").transform.localScale.x > 0.5f, 4f), "the vote window pops up");
 		Find<ButtonStar>("ButtonStar2").OnDown();
@@ -158,12 +158,8 @@ public class CommunityTests : GameTest
 		Assert.Equal("Testing", Find<Text>("TextStage3").text);
 		Assert.Equal(64f, GameObject.Find("Game_AutoStar(Clone)").GetComponent<PartsWheel>().ROT_SPEED);
 		Touch(GameObject.Find("Block(Clone)").transform.position);
-		Assert.True(Host.RunUntil(() => BallA.GetComponent<Rigidbody2D>().gravityScale == 14f, 2f));
-		foreach (GameObject ball in new[] { BallA, BallB })
-		{
-			ball.GetComponent<Rigidbody2D>().gravityScale = 0;
-			ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-		}
+		WaitForTheThrow();
+		RestTheBalls();
 		Host.Run(2.5f);
 		Kiss();
 		Assert.True(Host.RunUntil(() => GameObject.Find("ButtonPublish").transform.position.y == -47.7f, 3f), "Publish is shown");

@@ -117,6 +117,21 @@ public abstract partial class GameTest
 	protected static GameObject BallA { get { return GameObject.Find("BallA(Clone)"); } }
 	protected static GameObject BallB { get { return GameObject.Find("BallB(Clone)"); } }
 
+	protected static void WaitForTheThrow()
+	{
+		Xunit.Assert.True(Host.RunUntil(() => BallA.GetComponent<Rigidbody2D>().gravityScale == 14f, 2f));
+	}
+
+	/// <summary>The balls come to rest, as on ground.</summary>
+	protected static void RestTheBalls()
+	{
+		foreach (GameObject ball in new[] { BallA, BallB })
+		{
+			ball.GetComponent<Rigidbody2D>().gravityScale = 0;
+			ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+		}
+	}
+
 	/// <summary>The balls meet: the host reports the contact to each.</summary>
 	protected static void Kiss()
 	{

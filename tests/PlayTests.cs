@@ -17,11 +17,6 @@ public class PlayTests : GameTest
 		Load("Game");
 	}
 
-	void WaitForTheThrow()
-	{
-		Assert.True(Host.RunUntil(() => BallA.GetComponent<Rigidbody2D>().gravityScale == 14f, 2f));
-	}
-
 	[Fact]
 	public void EpisodeStageIsClearedStoredAndSentThenTheAdStepOpensSelect()
 	{
@@ -89,11 +84,7 @@ public class PlayTests : GameTest
 		Episode(3, 3);
 		WaitForTheThrow();
 		Host.Frame();
-		foreach (GameObject ball in new[] { BallA, BallB })
-		{
-			ball.GetComponent<Rigidbody2D>().gravityScale = 0;
-			ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-		}
+		RestTheBalls();
 		Assert.False(Main.DeadLock_flag);
 		Assert.True(Host.RunUntil(() => Main.DeadLock_flag, 9f));
 		Assert.Equal(new Vector3(45.5f, -70, 0), GameObject.Find("Tutorial(Clone)").transform.position);
