@@ -61,6 +61,10 @@ public class AdInterstitial : MonoBehaviour
         // Called when the ad click caused the user to leave the application.
         this.interstitial.OnAdLeavingApplication += this.HandleOnAdLeavingApplication;
     }
+    void OnDestroy()
+    {
+        this.interstitial.Destroy();
+    }
     void Start()
     {
         // Resets the hand-off flags so values left from an earlier scene cannot start the flow;

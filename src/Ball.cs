@@ -363,7 +363,7 @@ public class Ball : MonoBehaviour {
                         Main.PlaySound = 5;
 
                         // 座標保存
-                        BoundPos = Vector2.zero;
+                        BoundPos = now;
                         BoundTime = Time.realtimeSinceStartup;
                     }
                 }

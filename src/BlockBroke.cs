@@ -53,7 +53,7 @@ public class BlockBroke : MonoBehaviour {
         DistScale = Random.Range(DistScale_min, DistScale_max);
 
         // 回転（角度割り算はちょっとずらす）
-        this.gameObject.transform.Rotate(new Vector3(0f, 0f, Random.Range(0f, Mathf.PI * 2f) )  );
+        this.gameObject.transform.Rotate(new Vector3(0f, 0f, Random.Range(0f, 360f) )  );
         Rot = Random.Range(-Mathf.PI * 2f, Mathf.PI * 2f);
 
         // 親オブジェクト

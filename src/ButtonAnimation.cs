@@ -30,6 +30,7 @@ public class ButtonAnimation : MonoBehaviour {
     void Update() {
         if (!Main.ButtonAnimationStart && StartCheck == 0)
             return;
+        StartCheck = 1;                 // Started: goes on after the shared flag is cleared.
 
         DELAY -= Time.deltaTime;
         if (DELAY > 0f) {
@@ -47,7 +48,7 @@ public class ButtonAnimation : MonoBehaviour {
             float timebase = check_time_now * scaleSpeed;
 
             // With speed 10 the animation runs π/10, about 0.31 s, then clears the shared start
-            // flag for every button.
+            // flag; buttons that already saw it go on through StartCheck.
             if (timebase > Mathf.PI) {
                 timebase = Mathf.PI;
                 PRG = 99;               // 変形終了

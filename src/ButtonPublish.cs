@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -135,11 +136,11 @@ public class ButtonPublish : MonoBehaviour
 			// Parts are stored from index 1, and the first empty name ends the list.
 			if (objName==string.Empty) break;
 			data = data + objName + ",";
-			data = data + PlayerPrefs.GetFloat("X:"+i,0)+",";
-			data = data + PlayerPrefs.GetFloat("Y:"+i,0)+",";
-			data = data + PlayerPrefs.GetFloat("S:"+i,0)+",";
-			data = data + PlayerPrefs.GetFloat("A:"+i,0)+",";
-			data = data + PlayerPrefs.GetFloat("V:"+i,0)+",";
+			data = data + PlayerPrefs.GetFloat("X:"+i,0).ToString(CultureInfo.InvariantCulture)+",";
+			data = data + PlayerPrefs.GetFloat("Y:"+i,0).ToString(CultureInfo.InvariantCulture)+",";
+			data = data + PlayerPrefs.GetFloat("S:"+i,0).ToString(CultureInfo.InvariantCulture)+",";
+			data = data + PlayerPrefs.GetFloat("A:"+i,0).ToString(CultureInfo.InvariantCulture)+",";
+			data = data + PlayerPrefs.GetFloat("V:"+i,0).ToString(CultureInfo.InvariantCulture)+",";
 			data = data + "\n";
         }
         //SaveStageをPOSTにて送信
@@ -206,6 +207,9 @@ public class ButtonPublish : MonoBehaviour
               Main.UsersListVertical = 1;
 				break;
 
+            default:
+              PublishPRG = 999;
+              break;
             }
         }
     }

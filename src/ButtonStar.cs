@@ -128,8 +128,11 @@ public class ButtonStar : MonoBehaviour {
 		}
 		WWW www = new WWW(Main.URL, form);
 		yield return StartCoroutine(CheckTimeOut(www, Main.TIMEOUTSEC));
-		// A request error leaves NowLoading at "EXEC", so Update never reaches PRG 2.
+		// A request error is reported and leaves the scene, as a timeout does.
 		if(www.error != null){
+			Main.NetworkError(www.error);
+			Main.NowLoading = "ERROR";
+			SceneManager.LoadScene("Scenes/Users");
 		}
 		else{
 			if(www.isDone){

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -81,9 +82,9 @@ public class ButtonStart : MonoBehaviour {
 				string[] tmp = stageDatas[0].Split(',');
 				string Hensyu = tmp[5];
 				if(Hensyu == string.Empty){
-					// Without field 5 the first three characters of field 3 stand in as the author
-					// label; field 3 must be at least three long.
-					Hensyu = tmp[3].Substring(0,3);
+					// Without field 5 the first three characters of field 3 (all of it when shorter)
+					// stand in as the author label.
+					Hensyu = tmp[3].Substring(0,Mathf.Min(3,tmp[3].Length));
 				}
 				switch(Main.Language){
 				case "Japanese":
@@ -97,7 +98,7 @@ public class ButtonStart : MonoBehaviour {
 				for(int i=1;i<stageDatas.Length;i++){
 					string[] datas = stageDatas[i].Split (',');
 					if(datas[0] != string.Empty){
-						SpawnStagePrefab(datas[0],float.Parse(datas[1]),float.Parse(datas[2]),float.Parse(datas[3]),float.Parse(datas[4]),float.Parse(datas[5]));
+						SpawnStagePrefab(datas[0],float.Parse(datas[1],CultureInfo.InvariantCulture),float.Parse(datas[2],CultureInfo.InvariantCulture),float.Parse(datas[3],CultureInfo.InvariantCulture),float.Parse(datas[4],CultureInfo.InvariantCulture),float.Parse(datas[5],CultureInfo.InvariantCulture));
 					}
 				}
 			}

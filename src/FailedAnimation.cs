@@ -42,11 +42,11 @@ public class FailedAnimation : MonoBehaviour {
        float alpha=1.0f-Mathf.Sin(check_time_now/check_time_max*Mathf.PI*0.5f);
        Color imageColor = GetComponent<Image>().color;
        imageColor.a = alpha;
-       // Setting alpha to 0.3 here never reaches the colour, since imageColor already holds the
-       // unclamped value.
+       // Below 0.3 the alpha is held at 0.3.
        if(alpha<0.3f)
        {
          alpha=0.3f;
+         imageColor.a = alpha;
          PRG=99;
          if(Main.EditPlayMode)
          {

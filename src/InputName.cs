@@ -29,10 +29,10 @@ public class InputName : MonoBehaviour {
   public void OnEditEnd()
     {
       Main.KeyboardOpened=false;
-      Main.UserName = inputField.text;
-      // An empty name falls back to the first three characters of the user ID, which must be at
-      // least three long.
-      if(Main.UserName==string.Empty) Main.UserName=Main.UserID.Substring(0,3);
+      Main.UserName = inputField.text.Replace(",", string.Empty);
+      // An empty name falls back to the first three characters of the user ID, or all of a shorter
+      // one.
+      if(Main.UserName==string.Empty) Main.UserName=Main.UserID.Substring(0,Mathf.Min(3,Main.UserID.Length));
       GameObject.Find("TextUserName").GetComponent<Text>().text=Main.UserName;
       transform.position=new Vector3(0.0f,9999.0f,0.0f);
       // Uses the same field layout as the progress report sent on stage clear, so the server reads

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using GoogleMobileAds.Api;
@@ -197,7 +198,7 @@ public class Main: MonoBehaviour
 	/// must parse as a float, for example "1.2". A value such as "1.2.3" makes float.Parse throw.
 	/// </summary>
 	public static bool VersionCheck(float DataVersion,bool ShowFlag){
-		float apVersion = float.Parse(Application.version);
+		float apVersion = float.Parse(Application.version, CultureInfo.InvariantCulture);
 		if( DataVersion == 0 ){
 			if( ShowFlag ){
 				GameObject canvasObj = GameObject.Find("Canvas");
@@ -252,6 +253,7 @@ public class Main: MonoBehaviour
 		yield return StartCoroutine(CheckTimeOut(www, TIMEOUTSEC));
 		if (www.error != null)
 		{
+			NetworkError(www.error);
 		} else {
 			if (www.isDone){
 				// The expected reply is "UserID,<id>". A reply with no comma would cause

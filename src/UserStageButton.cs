@@ -11,6 +11,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using GoogleMobileAds.Api;
 using GoogleMobileAds.Common;
 
@@ -128,8 +129,8 @@ public class UserStageButton : MonoBehaviour {
 	public void OnClick()
 	{
 
-		// Only an idle tap sends a request; the stage is padded to nine digits, so 42 becomes
-		// "000000042".
+		// Only an idle tap sends a request and takes the stage; the stage is padded to nine digits,
+		// so 42 becomes "000000042".
 		if (Main.UserStageLoad == 0)
 		{
 			Main.PlaySound = 2;
@@ -145,16 +146,15 @@ public class UserStageButton : MonoBehaviour {
 			post.Add("STAGE", STAGEstr);
 			StartCoroutine(HttpPost(post));
 
+			Main.UserStageLoad = 1;
+			Main.SetStage(STAGE);
+
+			// The coroutine pauses at its first yield, so this clearing happens before any reply is
+			// handled.
+			Main.StageDataJoin = string.Empty;
+
+			alpha = 0f;
 		}
-
-		Main.UserStageLoad = 1;
-		Main.SetStage(STAGE);
-
-		// The coroutine pauses at its first yield, so this clearing happens before any reply is
-		// handled.
-		Main.StageDataJoin = string.Empty;
-
-		alpha = 0f;
 
 	}
 
@@ -193,10 +193,10 @@ public class UserStageButton : MonoBehaviour {
 					string[] Array2 = Array[0].Split(',');
 					// The header's fourth field gives the creator name, cut to three characters,
 					// and its fifth gives the data version.
-					Main.CreaterName = Array2[3].Substring(0, 3);
+					Main.CreaterName = Array2[3].Substring(0, Mathf.Min(3, Array2[3].Length));
 
 					//データバージョンチェック
-					DataVersion = float.Parse(Array2[4]);
+					DataVersion = float.Parse(Array2[4], CultureInfo.InvariantCulture);
 					VersionError = Main.VersionCheck(DataVersion, true);
 
 					if (VersionError)

@@ -12,6 +12,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using GoogleMobileAds.Api;
 using GoogleMobileAds.Common;
 
@@ -133,10 +134,10 @@ public class UsersList : MonoBehaviour
 		ButtonObj.name = this.name + "/" + stageNumber;
 		ButtonObj.transform.SetParent(ContentObj.transform, false);	//ここ大事！！
 
-		if(createrNAME == string.Empty) { createrNAME = createrID.Substring(0, 3); }
+		if(createrNAME == string.Empty) { createrNAME = createrID.Substring(0, Mathf.Min(3, createrID.Length)); }
 		if (Main.UserID != createrID) { GameObject.Find(ButtonObj.name + "/ButtonUsers/ImagePin").GetComponent<Image>().enabled = false; }
 
-		bool Maintenance = Main.VersionCheck(float.Parse(version), false);if (Maintenance == true) { GameObject.Find(ButtonObj.name + "/ButtonUsers/ImageMaintenance").GetComponent<Image>().enabled = true; }
+		bool Maintenance = Main.VersionCheck(float.Parse(version, CultureInfo.InvariantCulture), false);if (Maintenance == true) { GameObject.Find(ButtonObj.name + "/ButtonUsers/ImageMaintenance").GetComponent<Image>().enabled = true; }
 
 		// A nonzero PlayerPrefs entry under the current GroupStr marks the stage cleared, so
 		// exactly one heart image stays enabled.
@@ -290,6 +291,8 @@ public class UsersList : MonoBehaviour
 					// the next Start uses the cache directly.
 					ChangeUserList(Main.VoteReload, int.Parse(result[8]), int.Parse(result[9]));
 					Main.VoteReload = 0;
+					// A dropped cache is fetched whole, as Start does.
+					if (Main.UsersListCache == string.Empty) { StartCoroutine(HttpPost(new Dictionary<string, string>() { { "PRG", "GetVotes" } })); break; }
 					MakeUserList(Main.UsersListCache);
 					yield return null;
 					this.GetComponent<ScrollRect>().verticalNormalizedPosition = Main.UsersListVertical;
@@ -351,7 +354,7 @@ public class UsersList : MonoBehaviour
 
 			string[] wwwText = wwwTextArrayN[i].Split(',');
 
-			if(int.Parse(wwwText[0]) == stage)
+			if(wwwText[0] != string.Empty && int.Parse(wwwText[0]) == stage)
 			{
 				fFlag = true;
 				int voteCount = int.Parse(wwwText[2]);
@@ -363,8 +366,8 @@ public class UsersList : MonoBehaviour
 
 		Main.UsersListCache = string.Join("\n", wwwTextArrayN);
 
-		// With no matching row the cache is dropped, so the next Start falls back to a full
-		// GetVotes request.
+		// With no matching row the cache is dropped, so the caller falls back to a full GetVotes
+		// request.
 		if(!fFlag) { Main.UsersListCache = string.Empty; }
 
 	}

@@ -27,15 +27,17 @@ public class CommunityTests : GameTest
 		Add<UsersList>("Scroll View");
 	}
 
-	/// <summary>Three stages: the player's own, a newer app's by someone unnamed, and a voted one.</summary>
+	/// <summary>Three stages: the player's own, a newer app's by someone unnamed, and a voted one by a short id,
+	/// on a device that writes decimals with a comma.</summary>
 	void ThreeStages()
 	{
+		CommaLocale();
 		Main.UserID = "me0001";
 		Main.Group = 100;
 		Main.GroupStr = "Group_100";
 		Publish("me0001", "1.0", "Me");
 		Publish("other1", "2.0");
-		Publish("other2", "1.0", "Ann");
+		Publish("o2");
 		Post("PRG", "SetVote", "STAGE", "3", "DATA", "4", "USER", "x");
 		Post("PRG", "SetVote", "STAGE", "3", "DATA", "5", "USER", "y");
 		PlayerPrefs.SetInt("Group_100/STAGE_3", 1);
@@ -59,6 +61,7 @@ public class CommunityTests : GameTest
 		Assert.False(Row<Image>(2, "/ImagePin").enabled);
 		Assert.Equal("by Me", Row<Text>(1, "/TextCreater").text);
 		Assert.Equal("by oth", Row<Text>(2, "/TextCreater").text);
+		Assert.Equal("by o2", Row<Text>(3, "/TextCreater").text);
 		Assert.Equal("3", Row<Text>(3, "/TextNumber").text);
 		Assert.True(Row<Image>(2, "/ImageMaintenance").enabled);
 		Assert.Null(Row<Image>(1, "/StarImage").sprite);
@@ -74,10 +77,15 @@ public class CommunityTests : GameTest
 		Assert.NotNull(GameObject.Find("Scroll View/3"));
 		Assert.Equal(0.4f, Find<ScrollRect>("Scroll View").verticalNormalizedPosition);
 
+		Scenes["Game"] = LayoutGame;
 		Row<UserStageButton>(3, "").OnClick();
+		Row<UserStageButton>(1, "").OnClick();
 		Assert.True(Host.RunUntil(() => Scene == "Game", 3f));
-		Assert.StartsWith("LoadStage,3,2,other2,1.0,Ann\nBallA,", Main.StageDataJoin);
-		Assert.Equal("oth", Main.CreaterName);
+		Assert.StartsWith("LoadStage,3,2,o2,1.0,\nBallA,", Main.StageDataJoin);
+		Assert.Equal(3, Main.StageNow);
+		Assert.Equal("o2", Main.CreaterName);
+		Host.Frame();
+		Assert.Equal("o2's Episode 3", Find<Text>("TextStage3").text);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -102,6 +110,9 @@ public class CommunityTests : GameTest
 		Assert.Equal("GetVotes,2,\n1,1,0,0,a01,1.0,A,2,9,\n2,1,1,3,b02,1.0,B,1,3", Main.UsersListCache);
 		list.ChangeUserList(7, 1, 1);
 		Assert.Equal(string.Empty, Main.UsersListCache);
+		Main.UsersListCache = "GetVotes,2,\n,0,0,0,a01,1.0,A,0,0\n2,1,1,3,b02,1.0,B,1,3";
+		list.ChangeUserList(2, 2, 5);
+		Assert.Equal("GetVotes,2,\n,0,0,0,a01,1.0,A,0,0\n2,1,1,3,b02,1.0,B,2,5,", Main.UsersListCache);
 	}
 
 	[Fact]
@@ -113,7 +124,7 @@ public class CommunityTests : GameTest
 		Assert.True(Host.RunUntil(() => Scene == "Game", 3f));
 		Host.Frame();
 		Assert.Equal("Me's Episode 1", Find<Text>("TextStage3").text);
-		Assert.Equal(-10f, BallA.transform.position.x);
+		Assert.Equal(-10.5f, BallA.transform.position.x);
 		Assert.Equal(10f, BallA.transform.position.y, 1);
 		WaitForTheThrow();
 		Kiss();
@@ -126,13 +137,35 @@ public class CommunityTests : GameTest
 		Assert.True(Host.RunUntil(() => Main.VoteReload == 0, 3f));
 		Assert.Equal("Texture/stars_040", Row<Image>(1, "/StarImage").sprite.name);
 		Assert.False(Row<Image>(1, "/ImageHeartOff").enabled);
+
+		// A vote on a stage that the cached list does not hold brings the whole list anew.
+		Publish("other3");
+		Main.VoteReload = 4;
+		Load("Users");
+		Assert.True(Host.RunUntil(() => GameObject.Find("Scroll View/4") != null, 3f));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void FailedVoteIsReportedAndLeavesForTheList()
+	{
+		Obj("Canvas");
+		Obj("ButtonBase");
+		Host.Prefab("Prefabs/NetworkError");
+		SpritePrefab<FadeOut>("Prefabs/FadeOutClear");
+		Add<ButtonStar>("ButtonBase/ButtonStar3", null, b => b.STAR_VALUE = 3);
+		Host.Frame();
+		Main.VoteValue = 3;
+		Server.Stop();
+		Assert.True(Host.RunUntil(() => Scene == "Users", 2f));
+		Assert.Equal("ERROR", Main.NowLoading);
 		Assert.Empty(Host.Errors);
 	}
 
 	void SavedStage()
 	{
 		string[] names = { "BallA", "BallB", "Block", "AutoStar" };
-		float[,] values = { { -10, 10, 10, 0, 0 }, { 10, 10, 10, 0, 0 }, { 0, -20, 10, 0, 0 }, { 20, 20, 10, 45, 64 } };
+		float[,] values = { { -10.5f, 10, 10, 0, 0 }, { 10, 10, 10, 0, 0 }, { 0, -20, 10, 0, 0 }, { 20, 20, 10, 45, 64 } };
 		for (int i = 0; i < names.Length; i++)
 		{
 			PlayerPrefs.SetString("N:" + (i + 1), names[i]);
@@ -148,6 +181,7 @@ public class CommunityTests : GameTest
 		Main.EditPlayMode = true;
 		Scenes["Game"] = LayoutGame;
 		Scenes["Users"] = LayoutUsers;
+		CommaLocale();
 		Load("Game");
 	}
 
@@ -170,7 +204,7 @@ public class CommunityTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("PUBLISH_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("PUBLISH_COUNT"));
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("N:1"));
-		Assert.StartsWith("LoadStage,1,0,maker1,1.0,Maker\nBallA,-10,10,10,0,0,\nBallB,", Post("PRG", "LoadStage", "STAGE", "000000001"));
+		Assert.StartsWith("LoadStage,1,0,maker1,1.0,Maker\nBallA,-10.5,10,10,0,0,\nBallB,", Post("PRG", "LoadStage", "STAGE", "000000001"));
 		Assert.True(Host.RunUntil(() => GameObject.Find("Scroll View/1/ButtonUsers") != null, 3f));
 		Host.Frame();
 		Assert.True(GameObject.Find("Scroll View/1/ButtonUsers").transform.localPosition.x > 0);
@@ -201,13 +235,16 @@ public class CommunityTests : GameTest
 		Assert.Equal(-47.7f, publish.transform.position.y);
 	}
 
-	[Fact]
-	public void FailedPublishReturnsToTheEditor()
+	[Theory]
+	[InlineData(null)]
+	[InlineData("Error")]
+	public void FailedPublishReturnsToTheEditor(string reply)
 	{
 		Obj("PulishingInfo");
 		ButtonPublish publish = Add<ButtonPublish>("ButtonPublish");
 		Host.Frame();
 		Server.Stop();
+		if (reply != null) Answering(reply);
 		Main.TIMEOUTSEC = 1f;
 		publish.OnClick_PUBLISH();
 		Host.Run(0.5f);

@@ -2,6 +2,7 @@
 // each test; scenes are laid out, as far as their scripts look objects up, when a script loads them.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -34,7 +35,35 @@ public abstract partial class GameTest : IDisposable
 		SceneManager.sceneLoaded += (scene, mode) => { if (Scenes.TryGetValue(scene.name, out Action layout)) layout(); };
 	}
 
-	public void Dispose() { Server.Stop(); }
+	public void Dispose()
+	{
+		Server.Stop();
+		CultureInfo.CurrentCulture = Culture;
+	}
+
+	static readonly CultureInfo Culture = CultureInfo.CurrentCulture;
+
+	/// <summary>A device whose language writes decimals with a comma.</summary>
+	protected static void CommaLocale() { CultureInfo.CurrentCulture = new CultureInfo("fr-FR"); }
+
+	/// <summary>Points Main.URL at a server that answers the next post with the text given.</summary>
+	protected static void Answering(string reply)
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		Main.URL = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		System.Net.HttpListener listener = new System.Net.HttpListener();
+		listener.Prefixes.Add(Main.URL);
+		listener.Start();
+		System.Threading.Tasks.Task.Run(async () =>
+		{
+			System.Net.HttpListenerContext context = await listener.GetContextAsync();
+			context.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(reply));
+			context.Response.Close();
+			listener.Close();
+		});
+	}
 
 	protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
@@ -61,7 +90,7 @@ public abstract partial class GameTest : IDisposable
 	/// <summary>Publishes a stage of a block and two balls, as the editor would.</summary>
 	protected void Publish(string user, string version = "1.0", string name = "")
 	{
-		Post("PRG", "SaveStage", "DATA", user + "," + version + "," + name + ",\nBallA,-10,10,10,0,0,\nBallB,10,10,10,0,0,\nBlock,0,0,10,0,0,\n");
+		Post("PRG", "SaveStage", "DATA", user + "," + version + "," + name + ",\nBallA,-10.5,10,10,0,0,\nBallB,10,10,10,0,0,\nBlock,0,0,10,0,0,\n");
 	}
 
 	protected static GameObject Obj(string path, GameObject parent = null) { return Host.Obj(path, parent); }

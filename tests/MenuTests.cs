@@ -28,6 +28,8 @@ public class MenuTests : GameTest
 		Add<ButtonSound>("ButtonSound", null, b => { b._on = new Sprite { name = "on" }; b._off = new Sprite { name = "off" }; });
 		Add<ButtonReel>("ButtonReel");
 		Add<ButtonTitle>("ButtonStart");
+		Add<ButtonAnimation>("ButtonStart", null, b => b.DELAY = 0.1f);
+		Add<ButtonAnimation>("ButtonReel", null, b => b.DELAY = 0.8f);
 		Add<Text>("Credits").text = "Version";
 		Add<Credits>("Credits");
 		Add<SpriteRenderer>("Finger/Image");
@@ -48,6 +50,8 @@ public class MenuTests : GameTest
 		Assert.True(GameObject.Find("Finger").transform.position.y < 9999);
 		Host.Run(1.4f);
 		Assert.Equal(30f, GameObject.Find("Title1").transform.position.x, 1);
+		Assert.Equal(1.14f, GameObject.Find("ButtonStart").transform.localScale.x, 2);
+		Assert.Equal(1.14f, GameObject.Find("ButtonReel").transform.localScale.x, 2);
 		Rigidbody2D body = ballA.GetComponent<Rigidbody2D>();
 		Assert.Equal(14f, body.gravityScale);
 		Assert.True(Host.RunUntil(() => body.velocity.y >= 60f, 2f), "the ball bounces back up from the floor");
@@ -190,6 +194,9 @@ public class MenuTests : GameTest
 		input.OnEditEnd();
 		Assert.Equal("xyz", Find<Text>("TextUserName").text);
 		Assert.Equal("xyz", PlayerPrefs.GetString("USERNAME"));
+		Main.UserID = string.Empty;
+		input.OnEditEnd();
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("USERNAME"));
 	}
 
 	void LayoutSelect()

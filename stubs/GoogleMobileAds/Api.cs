@@ -70,6 +70,17 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded() { return loaded; }
 
+		/// <summary>Releases the ad: no event is raised after this.</summary>
+		public void Destroy()
+		{
+			loaded = false;
+			OnAdLoaded = null;
+			OnAdFailedToLoad = null;
+			OnAdOpening = null;
+			OnAdClosed = null;
+			OnAdLeavingApplication = null;
+		}
+
 		public void Show()
 		{
 			Host.Print("[AdMob] interstitial shown");

@@ -60,6 +60,7 @@ namespace UnityEngine
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static int Min(int a, int b) { return Math.Min(a, b); }
 	}
 
 	public static class Random
