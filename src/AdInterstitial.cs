@@ -200,7 +200,7 @@ public class AdInterstitial : MonoBehaviour
                 }
                 
                 PRG = 2;
-                BgmManager.Instance.Stop9();
+                BgmManager.Instance.Stop();
                 Main.BgmPlaying = false;
             }
             

@@ -43,7 +43,7 @@ public class AdsUnity : MonoBehaviour
 
             if (ReadyFlag == true)
             {
-                BgmManager.Instance.Stop2();
+                BgmManager.Instance.Stop();
                 Main.BgmPlaying = false;
             }
             else

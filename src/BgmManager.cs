@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The music player: made on first use on an object of its own that survives scene loads. Play loads
-/// the AudioClip of that name from Resources and loops it; Stop2 and Stop9 both stop it.
+/// the AudioClip of that name from Resources and loops it; Stop stops it.
 /// </summary>
 public class BgmManager : MonoBehaviour
 {
@@ -31,12 +31,7 @@ public class BgmManager : MonoBehaviour
 		audioSource.Play();
 	}
 
-	public void Stop2()
-	{
-		audioSource.Stop();
-	}
-
-	public void Stop9()
+	public void Stop()
 	{
 		audioSource.Stop();
 	}

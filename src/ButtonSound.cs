@@ -31,7 +31,7 @@ public class ButtonSound : MonoBehaviour
 		Image img = GetComponent<Image>();
 		if (Main.SoundMute==0) {
 			Main.SoundMute = 1;
-		BgmManager.Instance.Stop9();
+		BgmManager.Instance.Stop();
 		Main.BgmPlaying = false;
 			img.sprite = _off;
 		} else {

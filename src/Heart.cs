@@ -174,7 +174,7 @@ private bool FadeOutFlag;
     GetComponent<Renderer>().enabled = true;
 	  check_time_org = Time.realtimeSinceStartup;
 
-    BgmManager.Instance.Stop2();
+    BgmManager.Instance.Stop();
     Main.BgmPlaying=false;
     if(Main.MusicMute==0)
     {  
