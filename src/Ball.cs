@@ -350,7 +350,7 @@ public class Ball : MonoBehaviour {
                 // speedが50以上で、直線距離があるなら衝突アニメ
                 if (speed > 50f && Main.GameButtonEnable == true && Time.realtimeSinceStartup - BoundTime > 0.3f) {
                     // ボールの座標取得
-                    Vector2 now = (Vector2)transform.position;
+                    Vector2 now = transform.position;
                     // 座標保存位置と、今の座標との距離
                     float BallDist = Mathf.Sqrt(Mathf.Pow(BoundPos.x - now.x, 2) + Mathf.Pow(BoundPos.y - now.y, 2));
 

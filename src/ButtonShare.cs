@@ -45,7 +45,7 @@ public class ButtonShare : MonoBehaviour
 			      //レビュー表示
 			      GameObject go_canvas = GameObject.Find("Canvas");
 			      GameObject go_prefab = (GameObject)Resources.Load("Prefabs/ReviewWindow");    
-			      GameObject go_obj = (GameObject)Instantiate(go_prefab,new Vector3(0,0,0),Quaternion.identity);
+			      GameObject go_obj = Instantiate(go_prefab,new Vector3(0,0,0),Quaternion.identity);
 			      go_obj.transform.SetParent(go_canvas.transform,false);
 	  	  	  }
 	  	  }

@@ -51,7 +51,7 @@ private bool FadeOutFlag;
         {
           // Only episode stages (Group below 100) fade out; FadeOutFlag keeps the fade prefab from
           // spawning more than once.
-          if(Main.Group<100){FadeOutFlag=true;Instantiate (Resources.Load ("Prefabs/FadeOutClear") as GameObject, new Vector3 (0, 0, -9.0f),Quaternion.identity);}
+          if(Main.Group<100){FadeOutFlag=true;Instantiate (Resources.Load ("Prefabs/FadeOutClear"), new Vector3 (0, 0, -9.0f),Quaternion.identity);}
         }
      }
      check_time_now = Time.realtimeSinceStartup-check_time_org;

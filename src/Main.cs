@@ -188,7 +188,7 @@ public class Main: MonoBehaviour
 	public static void NetworkError(string errorString){
 		GameObject canvasObj = GameObject.Find("Canvas");
 		GameObject obj1 = (GameObject)Resources.Load("Prefabs/NetworkError");
-		GameObject obj2 = (GameObject)Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
+		GameObject obj2 = Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
 		obj2.transform.SetParent(canvasObj.transform, false);
 	}
 
@@ -203,7 +203,7 @@ public class Main: MonoBehaviour
 			if( ShowFlag ){
 				GameObject canvasObj = GameObject.Find("Canvas");
 				GameObject obj1 = (GameObject)Resources.Load("Prefabs/UnderMaintenance");
-				GameObject obj2 = (GameObject)Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
+				GameObject obj2 = Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
 				obj2.transform.SetParent(canvasObj.transform, false);
 			}
 			return true;
@@ -212,7 +212,7 @@ public class Main: MonoBehaviour
 			if( ShowFlag ){
 				GameObject canvasObj = GameObject.Find("Canvas");
 				GameObject obj1 = (GameObject)Resources.Load("Prefabs/VersionError");
-				GameObject obj2 = (GameObject)Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
+				GameObject obj2 = Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
 				obj2.transform.SetParent(canvasObj.transform, false);
 			}
 			return true;

@@ -25,7 +25,7 @@ public class PartsMoveBlock : MonoBehaviour
 		{
 			PRG = 1;
 			orgPos = transform.position;
-			Instantiate ((GameObject) Resources.Load("Prefabs/MoveBlockAnimation"), new Vector3(orgPos.x, orgPos.y, orgPos.z-1.0f), Quaternion.identity );
+			Instantiate (Resources.Load("Prefabs/MoveBlockAnimation"), new Vector3(orgPos.x, orgPos.y, orgPos.z-1.0f), Quaternion.identity );
 		}
 		if( PRG == 1 )
 		{

@@ -67,7 +67,7 @@ public class UsersList : MonoBehaviour
 		ButtonPrefabBottom = (GameObject)Resources.Load("Prefabs/UIButtonUsersBlankBottom");
 		// The top spacer is parented before any stage row so it comes first in Content's child
 		// order; the bottom spacer is added after MakeUserList for the same reason.
-		GameObject ButtonObjTop = (GameObject)Instantiate(ButtonPrefabTop, new Vector3(0, 0, 0), Quaternion.identity);
+		GameObject ButtonObjTop = Instantiate(ButtonPrefabTop, new Vector3(0, 0, 0), Quaternion.identity);
 		ButtonObjTop.transform.SetParent(ContentObj.transform, false);	//ここ大事！！
 
 		// A full fetch is needed when nothing is cached or the two stage counts differ;
@@ -94,7 +94,7 @@ public class UsersList : MonoBehaviour
 				// UserStageButton.OnClick saves this value, so coming back from a stage restores
 				// the scroll.
 				this.GetComponent<ScrollRect>().verticalNormalizedPosition = Main.UsersListVertical;
-				GameObject ButtonObjBottom = (GameObject)Instantiate(ButtonPrefabBottom, new Vector3(0, 0, 0), Quaternion.identity);
+				GameObject ButtonObjBottom = Instantiate(ButtonPrefabBottom, new Vector3(0, 0, 0), Quaternion.identity);
 				ButtonObjBottom.transform.SetParent(ContentObj.transform, false);	//ここ大事！！
 			}
 			else
@@ -128,7 +128,7 @@ public class UsersList : MonoBehaviour
 	void AddStageButton(int stageNumber, int valueGood, int valueBad, string createrID, string version, string createrNAME, int voteCount, int voteValue)
 	{
 
-		GameObject ButtonObj = (GameObject)Instantiate(ButtonPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+		GameObject ButtonObj = Instantiate(ButtonPrefab, new Vector3(0, 0, 0), Quaternion.identity);
 		// UserStageButton finds rows as "Scroll View/<stage>", so this path name must stay in step
 		// with it.
 		ButtonObj.name = this.name + "/" + stageNumber;
@@ -278,7 +278,7 @@ public class UsersList : MonoBehaviour
 					// rows are built, and the list is shown a frame after the bottom spacer.
 					yield return null;
 					this.GetComponent<ScrollRect>().verticalNormalizedPosition = Main.UsersListVertical;
-					GameObject ButtonObjC1 = (GameObject)Instantiate(ButtonPrefabBottom, new Vector3(0, 0, 0), Quaternion.identity);
+					GameObject ButtonObjC1 = Instantiate(ButtonPrefabBottom, new Vector3(0, 0, 0), Quaternion.identity);
 					ButtonObjC1.transform.SetParent(ContentObj.transform, false);	//ここ大事！！
 					yield return null;
 					this.transform.position = orgPos;		//変なタイミングにしたら良い感じになった
@@ -296,7 +296,7 @@ public class UsersList : MonoBehaviour
 					MakeUserList(Main.UsersListCache);
 					yield return null;
 					this.GetComponent<ScrollRect>().verticalNormalizedPosition = Main.UsersListVertical;
-					GameObject ButtonObjC2 = (GameObject)Instantiate(ButtonPrefabBottom, new Vector3(0, 0, 0), Quaternion.identity);
+					GameObject ButtonObjC2 = Instantiate(ButtonPrefabBottom, new Vector3(0, 0, 0), Quaternion.identity);
 					ButtonObjC2.transform.SetParent(ContentObj.transform, false);	//ここ大事！！
 					yield return null;
 					this.transform.position = orgPos;		//変なタイミングにしたら良い感じになった
