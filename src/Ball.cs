@@ -21,7 +21,7 @@ public class Ball : MonoBehaviour {
     SpriteRenderer EyeSprR;
 
     // 相手側の表情（成功時とかに変更するため）
-    GameObject BallPartnerMouse;
+    GameObject BallPartnerMouth;
     SpriteRenderer MouthSpr_Partner;
     GameObject BallPartnerTear;
     SpriteRenderer TearSpr_Partner;
@@ -114,18 +114,18 @@ public class Ball : MonoBehaviour {
             if (transform.name == "BallA(Clone)") {
                 BallPartnerEyeL = GameObject.Find("BallB(Clone)/FaceControl/EyeBlack/EyeBL");
                 BallPartnerEyeR = GameObject.Find("BallB(Clone)/FaceControl/EyeBlack/EyeBR");
-                BallPartnerMouse = GameObject.Find("BallB(Clone)/FaceControl/Mouth");
+                BallPartnerMouth = GameObject.Find("BallB(Clone)/FaceControl/Mouth");
                 BallPartnerTear = GameObject.Find("BallB(Clone)/FaceControl/Tear");
             } else {
                 BallPartnerEyeL = GameObject.Find("BallA(Clone)/FaceControl/EyeBlack/EyeBL");
                 BallPartnerEyeR = GameObject.Find("BallA(Clone)/FaceControl/EyeBlack/EyeBR");
-                BallPartnerMouse = GameObject.Find("BallA(Clone)/FaceControl/Mouth");
+                BallPartnerMouth = GameObject.Find("BallA(Clone)/FaceControl/Mouth");
                 BallPartnerTear = GameObject.Find("BallA(Clone)/FaceControl/Tear");
             }
 
             EyeSprL_Partner = BallPartnerEyeL.GetComponent<SpriteRenderer>();
             EyeSprR_Partner = BallPartnerEyeR.GetComponent<SpriteRenderer>();
-            MouthSpr_Partner = BallPartnerMouse.GetComponent<SpriteRenderer>();
+            MouthSpr_Partner = BallPartnerMouth.GetComponent<SpriteRenderer>();
             TearSpr_Partner = BallPartnerTear.GetComponent<SpriteRenderer>();
         }
 

@@ -53,15 +53,15 @@ public class ChooseArrow : MonoBehaviour {
 		check_time_now = Time.realtimeSinceStartup - check_time_org;
 		if(PRG == 2){
 			// Grows for PI/5 s (about 0.63 s), then holds 1.5 s and shrinks at 3 units per second.
-			float examine = check_time_now * scaleSpeed;
-			if(examine > Mathf.PI){
-				examine = Mathf.PI;
+			float phase = check_time_now * scaleSpeed;
+			if(phase > Mathf.PI){
+				phase = Mathf.PI;
 				PRG = 10;
 				WaitTime = 1.5f;
 			}
-			// At examine = PI the first term is 0 and scale ends near 0.9 * 0.707 + 0.5, about
+			// At phase = PI the first term is 0 and scale ends near 0.9 * 0.707 + 0.5, about
 			// 1.14.
-			scale  = Mathf.Sin(examine) * scaleSize * 0.3f + (Mathf.Sin(examine/4) * scaleSize + 0.5f);
+			scale  = Mathf.Sin(phase) * scaleSize * 0.3f + (Mathf.Sin(phase/4) * scaleSize + 0.5f);
 			gameObject.transform.localScale = new Vector3(scale,scale,scale);
 		}
 		if(PRG == 10){

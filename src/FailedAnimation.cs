@@ -30,13 +30,13 @@ public class FailedAnimation : MonoBehaviour {
    if(PRG==1)
    {
        check_time_now = Time.realtimeSinceStartup-check_time_org;
-       Vector3 Vector=transform.position;
+       Vector3 pos=transform.position;
        // Horizontal offset follows half a sine period over 3 s, reaching VECTOR*6 at 1.5 s and
        // returning to 0 at 3 s.
-       Vector.x=Mathf.Sin(check_time_now/check_time_max*Mathf.PI*1.0f)*VECTOR*6.0f;
-       transform.position=Vector;
+       pos.x=Mathf.Sin(check_time_now/check_time_max*Mathf.PI*1.0f)*VECTOR*6.0f;
+       transform.position=pos;
 
-       transform.Rotate(new Vector3(0,0,Vector.x*-0.01f));
+       transform.Rotate(new Vector3(0,0,pos.x*-0.01f));
        
        // Alpha drops from 1 toward 0 over 3 s; PRG 99 stops the animation once it goes below 0.3.
        float alpha=1.0f-Mathf.Sin(check_time_now/check_time_max*Mathf.PI*0.5f);

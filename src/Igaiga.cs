@@ -30,14 +30,14 @@ public class Igaiga : MonoBehaviour {
       Vector3 v1=transform.position;
       Vector3 v2=other.transform.position;
       float angle=Mathf.Atan2(v2.y-v1.y,v2.x-v1.x);
-      // Vx is overwritten with 120 below, so only Vy depends on the angle.
-      float Vx=Mathf.Sin(angle)*80.0f;
-      float Vy=Mathf.Cos(angle)*80.0f;
-      Vx=120.0f;
+      // Vy is overwritten with 120 below, so only Vx depends on the angle.
+      float Vy=Mathf.Sin(angle)*80.0f;
+      float Vx=Mathf.Cos(angle)*80.0f;
+      Vy=120.0f;
       // Sends the other ball up at 120 and this one at 70 percent of that; x uses the angle-based
-      // Vy.
-      rb.velocity=new Vector2(Vy*0.7f, Vx*0.7f);
-      other.rigidbody.velocity=new Vector2(Vy, Vx);
+      // Vx.
+      rb.velocity=new Vector2(Vx*0.7f, Vy*0.7f);
+      other.rigidbody.velocity=new Vector2(Vx, Vy);
       BallScript=other.gameObject.GetComponent<Ball>();
       if (Main.SoundMute == 0) BallScript.SoundIgaiga();
     }

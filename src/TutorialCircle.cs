@@ -121,13 +121,13 @@ public class TutorialCircle : MonoBehaviour {
       float scl = check_time_now / AnimTime * orgScale;
       transform.localScale = new Vector3(scl, scl, scl);
     } else {
-      float move2 = 10f;
+      float baseScale = 10f;
       // Pulses at 2.25 cycles per 1.8 s around scale 10, with a slightly phase-shifted vertical
       // bob of ±1.5.
-      float checkTime = Mathf.Sin(check_time_now / check_time_max * Mathf.PI * 4.5f) * 0.5f + move2;
+      float scale = Mathf.Sin(check_time_now / check_time_max * Mathf.PI * 4.5f) * 0.5f + baseScale;
       float checkPosY = Mathf.Sin(check_time_now / check_time_max * Mathf.PI * 4.5f + 0.3f) * 1.5f;
 
-      transform.localScale = new Vector3(checkTime, checkTime, checkTime);
+      transform.localScale = new Vector3(scale, scale, scale);
       transform.position = new Vector3(orgPos.x, checkPosY + orgPos.y, orgPos.z);
     }
   }

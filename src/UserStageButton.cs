@@ -105,8 +105,8 @@ public class UserStageButton : MonoBehaviour {
 		        amount = 1 * Mathf.PI;
 		        Main.HeartTargetStage = 0;
 		    }
-		    float angle  = Mathf.Sin(amount) * scaleSize + 1;
-		    HeartObj.transform.localScale = new Vector3(angle, angle, angle);
+		    float scale  = Mathf.Sin(amount) * scaleSize + 1;
+		    HeartObj.transform.localScale = new Vector3(scale, scale, scale);
 
 		}
 
@@ -187,16 +187,16 @@ public class UserStageButton : MonoBehaviour {
 					//ロードできたよ画面へ
 					Main.UserStageLoad = 2;
 
-					string[] Array = www.text.Split(new char[]{'\n'});
-					Main.StageDataJoin = string.Join("\n", Array);
+					string[] lines = www.text.Split(new char[]{'\n'});
+					Main.StageDataJoin = string.Join("\n", lines);
 
-					string[] Array2 = Array[0].Split(',');
+					string[] header = lines[0].Split(',');
 					// The header's fourth field gives the creator name, cut to three characters,
 					// and its fifth gives the data version.
-					Main.CreaterName = Array2[3].Substring(0, Mathf.Min(3, Array2[3].Length));
+					Main.CreaterName = header[3].Substring(0, Mathf.Min(3, header[3].Length));
 
 					//データバージョンチェック
-					DataVersion = float.Parse(Array2[4], CultureInfo.InvariantCulture);
+					DataVersion = float.Parse(header[4], CultureInfo.InvariantCulture);
 					VersionError = Main.VersionCheck(DataVersion, true);
 
 					if (VersionError)

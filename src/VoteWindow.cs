@@ -51,8 +51,8 @@ public class VoteWindow : MonoBehaviour
 		    }
 		    // Scale goes from 0.5 at amount 0 to about 1.14 at π (0 + sin(π/4) times 0.9 + 0.5);
 		    // at speed 8 that takes about 0.39 s.
-		    float angle  = Mathf.Sin(amount) * scaleSize * 0.3f + ((Mathf.Sin(amount / 4) * scaleSize) + 0.5f);
-		    this.transform.localScale = new Vector3(angle, angle, angle);
+		    float scale  = Mathf.Sin(amount) * scaleSize * 0.3f + ((Mathf.Sin(amount / 4) * scaleSize) + 0.5f);
+		    this.transform.localScale = new Vector3(scale, scale, scale);
 		}
 	}
 
