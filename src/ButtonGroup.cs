@@ -73,14 +73,14 @@ public class ButtonGroup : MonoBehaviour
 	  transform.Find("TextNumber").GetComponent<Text>().text = "";
 	  gameObject.GetComponent<Image>().enabled = false;
   } else {
-		// Each built-in group has 40 stages, so a clear count of 40 or more shows the completed
-		// variant.
-		if (clear < 40) {
+		// Each built-in group has StageAll (40) stages, so a clear count of that or more shows the
+		// completed variant.
+		if (clear < Main.StageAll) {
 			if (GROUP < 100) {
 				GameObject.Find("Button"+ThisButtonGroup+"/Lock").SetActive(false);
 				GameObject.Find("Button"+ThisButtonGroup+"/Unlock").SetActive(true);
 				GameObject.Find("Button"+ThisButtonGroup+"/UnlockComp").SetActive(false);
-				transform.Find("TextNumber").GetComponent<Text>().text = clear+"/"+"40";
+				transform.Find("TextNumber").GetComponent<Text>().text = clear+"/"+Main.StageAll;
 				// The pop-in animation and sound play only on the first visit after unlocking; the
 				// flag is saved at once, so later visits never repeat it.
 				if (unlock_animation==0 && GROUP >= 2) {
@@ -96,7 +96,7 @@ public class ButtonGroup : MonoBehaviour
 				GameObject.Find("Button"+ThisButtonGroup+"/Lock").SetActive(false);
 				GameObject.Find("Button"+ThisButtonGroup+"/Unlock").SetActive(false);
 				GameObject.Find("Button"+ThisButtonGroup+"/UnlockComp").SetActive(true);
-				transform.Find("TextNumber").GetComponent<Text>().text = clear+"/"+"40";
+				transform.Find("TextNumber").GetComponent<Text>().text = clear+"/"+Main.StageAll;
 			}
 		}
   }

@@ -61,7 +61,7 @@ public class StageSelect : MonoBehaviour {
             }
         }
         PlayerPrefs.SetInt(Main.GroupStr + "/CLEAR", stage_clear);
-        GameObject.Find("TextGroup").GetComponent<Text>().text = PlayerPrefs.GetInt(Main.GroupStr + "/CLEAR") + "/40";
+        GameObject.Find("TextGroup").GetComponent<Text>().text = PlayerPrefs.GetInt(Main.GroupStr + "/CLEAR") + "/" + Main.StageAll;
         //取得スター数ここまで 
 
         GameObject StageSelect = (GameObject)Resources.Load("Prefabs/StageSelect");
