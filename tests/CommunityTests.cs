@@ -1,4 +1,4 @@
-// Jobs 10, 11 and 13: community list, play and vote, test play and publish.
+// Community list, play and vote, test play and publish.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 12: the stage editor.
+// The stage editor.
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;

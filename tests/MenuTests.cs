@@ -1,4 +1,4 @@
-// Jobs 2-5: title screen, episode menu, player name, stage select.
+// Title screen, episode menu, player name, stage select.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

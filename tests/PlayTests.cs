@@ -1,4 +1,4 @@
-// Jobs 6-9: play an episode stage, fail and retry, ads, episode complete.
+// Play an episode stage, fail and retry, ads, episode complete.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 14-16: prompts, screen fit, debug panel.
+// Prompts, screen fit, debug panel.
 using System.Net;
 using System.Net.Sockets;
 using GoogleMobileAds.Api;
