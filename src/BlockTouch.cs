@@ -35,10 +35,10 @@ public class BlockTouch : MonoBehaviour {
             colli.enabled = false;
 
             // 移動するパーツがあったら移動する
-            GameObject[] obj = GameObject.FindGameObjectsWithTag("PARTS_MoveBlock");
-            foreach (GameObject obj2 in obj) {
-                PartsMoveBlock ss = obj2.GetComponent<PartsMoveBlock>();
-                ss.MoveBlockCount++;
+            GameObject[] moveBlocks = GameObject.FindGameObjectsWithTag("PARTS_MoveBlock");
+            foreach (GameObject moveBlock in moveBlocks) {
+                PartsMoveBlock moveScript = moveBlock.GetComponent<PartsMoveBlock>();
+                moveScript.MoveBlockCount++;
             }
 
             // なぞり説明オブジェクトは消しちゃう。

@@ -187,9 +187,9 @@ public class Main: MonoBehaviour
 	/// </summary>
 	public static void NetworkError(string errorString){
 		GameObject canvasObj = GameObject.Find("Canvas");
-		GameObject obj1 = (GameObject)Resources.Load("Prefabs/NetworkError");
-		GameObject obj2 = Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
-		obj2.transform.SetParent(canvasObj.transform, false);
+		GameObject prefab = (GameObject)Resources.Load("Prefabs/NetworkError");
+		GameObject window = Instantiate (prefab, new Vector3(0,0,0), Quaternion.identity);
+		window.transform.SetParent(canvasObj.transform, false);
 	}
 
 	/// <summary>
@@ -202,18 +202,18 @@ public class Main: MonoBehaviour
 		if( DataVersion == 0 ){
 			if( ShowFlag ){
 				GameObject canvasObj = GameObject.Find("Canvas");
-				GameObject obj1 = (GameObject)Resources.Load("Prefabs/UnderMaintenance");
-				GameObject obj2 = Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
-				obj2.transform.SetParent(canvasObj.transform, false);
+				GameObject prefab = (GameObject)Resources.Load("Prefabs/UnderMaintenance");
+				GameObject window = Instantiate (prefab, new Vector3(0,0,0), Quaternion.identity);
+				window.transform.SetParent(canvasObj.transform, false);
 			}
 			return true;
 		}
 		if( apVersion < DataVersion ){
 			if( ShowFlag ){
 				GameObject canvasObj = GameObject.Find("Canvas");
-				GameObject obj1 = (GameObject)Resources.Load("Prefabs/VersionError");
-				GameObject obj2 = Instantiate (obj1, new Vector3(0,0,0), Quaternion.identity);
-				obj2.transform.SetParent(canvasObj.transform, false);
+				GameObject prefab = (GameObject)Resources.Load("Prefabs/VersionError");
+				GameObject window = Instantiate (prefab, new Vector3(0,0,0), Quaternion.identity);
+				window.transform.SetParent(canvasObj.transform, false);
 			}
 			return true;
 		}

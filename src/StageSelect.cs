@@ -189,9 +189,9 @@ public class StageSelect : MonoBehaviour {
             // is open.
             stageopendcount = 99;
             GameObject Canvas = GameObject.Find("Canvas");
-            GameObject g6 = (GameObject)Resources.Load("Prefabs/ReviewWindow");
-            GameObject g7 = Instantiate(g6, new Vector3(0, 0, 0), Quaternion.identity);
-            g7.transform.SetParent(Canvas.transform, false);
+            GameObject reviewPrefab = (GameObject)Resources.Load("Prefabs/ReviewWindow");
+            GameObject reviewWindow = Instantiate(reviewPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            reviewWindow.transform.SetParent(Canvas.transform, false);
             Main.ReviewTimeOrg = Time.realtimeSinceStartup;
         }
     }
